@@ -41,7 +41,7 @@ namespace Box.Notifications.Growl
                 windowHandle = new WindowInteropHelper(this).Handle;
                 NotificationContent content = Notification.Content;
                 UpdateTaskbar(content);
-                Notification.PropertyChanged += delegate(object sender, PropertyChangedEventArgs e)
+                PropertyChangedEventHandler notificationChanged = delegate(object sender, PropertyChangedEventArgs e)
                 {
                     if (e.PropertyName == "Content")
                     {
@@ -58,7 +58,15 @@ namespace Box.Notifications.Growl
                         content.PropertyChanged += NotificationContent_PropertyChanged;
                     }
                 };
+                Notification.PropertyChanged += notificationChanged;
                 content.PropertyChanged += NotificationContent_PropertyChanged;
+                // A closed window lets go of the notice and its current content, so they no longer
+                // keep it alive or drive the taskbar and title through it.
+                Closed += delegate
+                {
+                    Notification.PropertyChanged -= notificationChanged;
+                    content.PropertyChanged -= NotificationContent_PropertyChanged;
+                };
             }
         }
 
