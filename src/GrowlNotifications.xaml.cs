@@ -291,8 +291,7 @@ namespace Box.Notifications.Growl
         {
             while (!CanAddNotification())
             {
-                IEnumerable<NotificationUserControl> notifications = this.FindVisualChildren<NotificationUserControl>();
-                NotificationUserControl_Minimize(notifications.First(), EventArgs.Empty);
+                NotificationUserControl_Minimize(this.FindVisualChildren<NotificationUserControl>().First(), EventArgs.Empty);
             }
         }
 
